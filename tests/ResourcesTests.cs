@@ -42,15 +42,16 @@ namespace Vividl.Tests
         public void EveryPropertyReturnsItsOwnTextAndTheResourcesHoldNothingElse()
         {
             var properties = TextProperties();
+            var neutral = NeutralTexts();
             Assert.Equal(176, properties.Length);
-            Assert.Equal(properties.Select(p => p.Name).OrderBy(n => n), NeutralTexts().Keys.OrderBy(k => k));
+            Assert.Equal(properties.Select(p => p.Name).OrderBy(n => n), neutral.Keys.OrderBy(k => k));
             foreach (var property in properties)
             {
                 var text = (string)property.GetValue(null);
                 Assert.False(string.IsNullOrWhiteSpace(text), property.Name);
                 Assert.NotEqual(property.Name, text, System.StringComparer.OrdinalIgnoreCase);
+                Assert.Equal(neutral[property.Name], text);
             }
-            AssertPropertiesGiveNeutralTexts();
         }
 
         [Fact]
